@@ -1,0 +1,291 @@
+namespace Common
+{
+    using System;
+    using System.Drawing;
+    using System.Drawing.Drawing2D;
+    using System.IO;
+    using System.Security.Cryptography;
+    using System.Web;
+
+    /// <summary>
+    /// Generates random captcha codes and renders them as a noisy, wave-distorted bitmap.
+    /// </summary>
+    public class VerifyCode
+    {
+        private int length = 4;
+        private int fontSize = 0x10;
+        private int padding = 2;
+        private bool chaos = true;
+        private Color chaosColor = Color.LightGray;
+        private Color backgroundColor = Color.White;
+        private Color[] colors = new Color[] { Color.Black, Color.Red, Color.DarkBlue, Color.Green, Color.Orange, Color.Brown, Color.DarkCyan, Color.Purple };
+        private string[] fonts = new string[] { "Arial", "Georgia" };
+        /// <summary>
+        /// A comma-separated list of symbols. Each pick appends one whole entry.
+        /// </summary>
+        private string codeSerial = "1,2,3,4,5,6,7,8,9";
+
+        /// <summary>
+        /// Draws code one character per cell, then distorts it. Caller owns the returned bitmap.
+        /// </summary>
+        public Bitmap CreateImageCode(string code)
+        {
+            int fontSize = this.FontSize;
+            int num2 = fontSize + this.Padding;
+            // With the defaults and 4 characters, each cell is 18 pixels and the image is 80 by 34
+            // pixels.
+            int num3 = (code.Length * num2) + 4 + (this.Padding * 2);
+            int num4 = (fontSize * 2) + this.Padding;
+            Bitmap image = new Bitmap(num3, num4);
+            Graphics graphics = Graphics.FromImage(image);
+            graphics.Clear(this.BackgroundColor);
+            Random random = new Random();
+            if (this.Chaos)
+            {
+                Pen pen = new Pen(this.ChaosColor, 0f);
+                // The number of noise dots follows Length, not the length of code. The default is
+                // 40.
+                int num5 = this.Length * 10;
+                for (int i = 0; i < num5; i++)
+                {
+                    int num7 = random.Next(image.Width);
+                    int num8 = random.Next(image.Height);
+                    graphics.DrawRectangle(pen, num7, num8, 1, 1);
+                }
+            }
+            int x = 0;
+            int y = 0;
+            int num11 = 1;
+            int num12 = 1;
+            // With the defaults this is 14, so the quarter-step is 3. Even-indexed characters sit
+            // at y=3 and odd ones at y=6 to stagger the baseline.
+            int num13 = num4 - this.FontSize - (this.Padding * 2);
+            int num14 = num13 / 4;
+            num11 = num14;
+            num12 = num14 * 2;
+            for (int j = 0; j < code.Length; j++)
+            {
+                int num16 = random.Next(this.Colors.Length - 1);
+                int num17 = random.Next(this.Fonts.Length - 1);
+                Font font = new Font(this.Fonts[num17], (float) fontSize, FontStyle.Bold);
+                Brush brush = new SolidBrush(this.Colors[num16]);
+                if ((j % 2) == 1)
+                {
+                    y = num12;
+                }
+                else
+                {
+                    y = num11;
+                }
+                x = j * num2;
+                graphics.DrawString(code.Substring(j, 1), font, brush, (float) x, (float) y);
+            }
+            graphics.DrawRectangle(new Pen(Color.Gainsboro, 0f), 0, 0, image.Width - 1, image.Height - 1);
+            // Graphics must be released before TwistImage reads pixels, so drawing is complete.
+            graphics.Dispose();
+            // The twist runs after the border is drawn, so the border is distorted too.
+            image = this.TwistImage(image, true, 8.0, 4.0);
+            return image;
+        }
+
+        /// <summary>
+        /// Shifts each row horizontally (bXDir) or each column vertically by a sine wave of
+        /// amplitude dMultValue.
+        /// </summary>
+        public Bitmap TwistImage(Bitmap srcBmp, bool bXDir, double dMultValue, double dPhase)
+        {
+            Bitmap image = new Bitmap(srcBmp.Width, srcBmp.Height);
+            Graphics graphics = Graphics.FromImage(image);
+            // Pixels shifted away leave this white background visible.
+            graphics.FillRectangle(new SolidBrush(Color.White), 0, 0, image.Width, image.Height);
+            graphics.Dispose();
+            double num = bXDir ? ((double) image.Height) : ((double) image.Width);
+            for (int i = 0; i < image.Width; i++)
+            {
+                for (int j = 0; j < image.Height; j++)
+                {
+                    double num3 = 0.0;
+                    // For bXDir, one full wave spans the height. With height 34 and phase 4, row 0
+                    // shifts by (int)(8*sin 4), giving -6.
+                    num3 = bXDir ? ((6.283185307179586 * j) / num) : ((6.283185307179586 * i) / num);
+                    num3 += dPhase;
+                    double num4 = Math.Sin(num3);
+                    int x = 0;
+                    int y = 0;
+                    x = bXDir ? (i + ((int) (num4 * dMultValue))) : i;
+                    y = bXDir ? j : (j + ((int) (num4 * dMultValue)));
+                    Color pixel = srcBmp.GetPixel(i, j);
+                    // Pixels pushed outside the image are dropped rather than wrapped.
+                    if (((x >= 0) && (x < image.Width)) && ((y >= 0) && (y < image.Height)))
+                    {
+                        image.SetPixel(x, y, pixel);
+                    }
+                }
+            }
+            return image;
+        }
+
+        public string CreateVerifyCode()
+        {
+            return this.CreateVerifyCode(0);
+        }
+
+        /// <summary>
+        /// A codeLen of 0 uses Length. A negative value yields an empty string.
+        /// </summary>
+        public string CreateVerifyCode(int codeLen)
+        {
+            if (codeLen == 0)
+            {
+                codeLen = this.Length;
+            }
+            string[] strArray = this.CodeSerial.Split(new char[] { ',' });
+            string str = "";
+            int num = -1;
+            using (RandomNumberGenerator random = RandomNumberGenerator.Create())
+            {
+                byte[] buffer = new byte[4];
+                for (int i = 0; i < codeLen; i++)
+                {
+                    random.GetBytes(buffer);
+                    // A 32-bit value from the cryptographic generator modulo the entry count
+                    // selects an entry.
+                    num = (int) (BitConverter.ToUInt32(buffer, 0) % (uint) strArray.Length);
+                    str = str + strArray[num];
+                }
+            }
+            return str;
+        }
+
+        /// <summary>
+        /// Replaces any buffered response content with a JPEG of code.
+        /// </summary>
+        public void CreateImageOnPage(string code, HttpContext context)
+        {
+            MemoryStream stream = new MemoryStream();
+            Bitmap image = this.CreateImageCode(code);
+            image.Save(stream, System.Drawing.Imaging.ImageFormat.Jpeg);
+            context.Response.ClearContent();
+            context.Response.ContentType = "image/jpeg";
+            context.Response.BinaryWrite(stream.GetBuffer());
+            stream.Close();
+            stream = null;
+            image.Dispose();
+            image = null;
+        }
+
+        /// <summary>
+        /// Default number of picks for CreateVerifyCode and the basis of the noise-dot count.
+        /// </summary>
+        public int Length
+        {
+            get
+            {
+                return this.length;
+            }
+            set
+            {
+                this.length = value;
+            }
+        }
+
+        /// <summary>
+        /// Point size of the glyphs. It also drives the image width and height.
+        /// </summary>
+        public int FontSize
+        {
+            get
+            {
+                return this.fontSize;
+            }
+            set
+            {
+                this.fontSize = value;
+            }
+        }
+
+        public int Padding
+        {
+            get
+            {
+                return this.padding;
+            }
+            set
+            {
+                this.padding = value;
+            }
+        }
+
+        public bool Chaos
+        {
+            get
+            {
+                return this.chaos;
+            }
+            set
+            {
+                this.chaos = value;
+            }
+        }
+
+        public Color ChaosColor
+        {
+            get
+            {
+                return this.chaosColor;
+            }
+            set
+            {
+                this.chaosColor = value;
+            }
+        }
+
+        public Color BackgroundColor
+        {
+            get
+            {
+                return this.backgroundColor;
+            }
+            set
+            {
+                this.backgroundColor = value;
+            }
+        }
+
+        public Color[] Colors
+        {
+            get
+            {
+                return this.colors;
+            }
+            set
+            {
+                this.colors = value;
+            }
+        }
+
+        public string[] Fonts
+        {
+            get
+            {
+                return this.fonts;
+            }
+            set
+            {
+                this.fonts = value;
+            }
+        }
+
+        public string CodeSerial
+        {
+            get
+            {
+                return this.codeSerial;
+            }
+            set
+            {
+                this.codeSerial = value;
+            }
+        }
+    }
+}
