@@ -148,7 +148,7 @@ namespace Common
             }
             else if (i < 52218)
             {
-                return "你";
+                return "T";
             }
             else if (i < 52698)
             {

@@ -1,3 +1,4 @@
+using System;
 using System.ComponentModel;
 using System.Net;
 using System.Net.Mail;
@@ -24,8 +25,15 @@ namespace Common
             client.Host = ServerHost;
             client.Port = Port;
             client.EnableSsl = EnableSsl;
-            // MaxIdleTime is in milliseconds, so an idle connection is dropped after 60 ms.
-            client.ServicePoint.MaxIdleTime = 60;
+            // MaxIdleTime is in milliseconds, so an idle connection is dropped after 60 ms. Mono's
+            // SmtpClient has no ServicePoint and keeps no idle connection, so there is none to set.
+            try
+            {
+                client.ServicePoint.MaxIdleTime = 60;
+            }
+            catch (NotImplementedException)
+            {
+            }
 
             client.Credentials = new NetworkCredential(Username, Password);
             client.DeliveryMethod = SmtpDeliveryMethod.Network;

@@ -164,7 +164,11 @@ namespace Common
 		{
 			foreach (Thread thread in _threadPools)
 			{
-				thread.Abort();
+				// A worker that cancels leaves by itself, after the queue is cleared.
+				if (thread != Thread.CurrentThread)
+				{
+					thread.Abort();
+				}
 			}
 			lock (_queue)
 			{

@@ -503,7 +503,7 @@ namespace Common
                     {
                         if (FillValueInControl(FieldName, FieldValue, ref subccc))
                         {
-                            break;
+                            return true;
                         }
                     }
                 }
