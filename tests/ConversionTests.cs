@@ -51,6 +51,7 @@ namespace Tests
             Assert.Equal(5, IntPlus.Parse("+5"));
             Assert.Equal(0, IntPlus.Parse("12a"));
             Assert.Equal(0, IntPlus.Parse("1.5"));
+            Assert.Equal(0, IntPlus.Parse("+"));
             Assert.Equal(0, IntPlus.Parse(null));
         }
 

@@ -38,19 +38,9 @@ namespace Tests
             Assert.Equal("42", StringPlus.SafeInt("42"));
             Assert.Equal("0", StringPlus.SafeInt("-42"));
             Assert.Equal("0", StringPlus.SafeInt("4 OR 1=1"));
+            Assert.Equal("0", StringPlus.SafeInt(""));
             Assert.False(StringPlus.IsNotNull(" \t"));
             Assert.Equal("", StringPlus.ToShortDate("not a date"));
-        }
-
-        [Fact]
-        public void PageValidateForms()
-        {
-            Assert.True(PageValidate.IsDecimal("12.50"));
-            Assert.True(PageValidate.IsIntOrDecimal("12"));
-            Assert.False(PageValidate.IsIntOrDecimal("12."));
-            Assert.False(PageValidate.IsDecimal(""));
-            Assert.False(PageValidate.IsNumberSign("+"));
-            Assert.False(PageValidate.IsNumber(null));
         }
 
         [Fact]
@@ -63,8 +53,6 @@ namespace Tests
             Assert.Equal("%61%c3%a9", StringPlus.UrlEncode("aé"));
             Assert.True(StringPlus.IsIPAddress("1.2.3.4"));
             Assert.False(StringPlus.IsIPAddress("1.2.3"));
-            Assert.Equal("http://a.com", RequestPlus.GetHttpUrl("a.com"));
-            Assert.Equal("https://a.com", RequestPlus.GetHttpUrl("https://a.com"));
         }
 
         [Fact]

@@ -92,7 +92,7 @@ namespace Tests
             var page = new Page();
             var city = new TextBox { ID = "fm_city" };
             page.Controls.Add(new Panel { Controls = { city } });
-            Open("fm_ts_name=bob&fm_tf_title=ab&fm_rq_id=5&fm_rqe_age=18&fm_rmqe_age=60.5&fm_city=O'x&fm_rqe_bad=1a&fm_a;b=1&other=1");
+            Open("fm_ts_name=bob&fm_tf_title=ab&fm_rq_id=5&fm_rqe_age=18&fm_rmqe_age=60.5&fm_city=O'x&fm_rqe_bad=1a&fm_rmqe_bad=2.&fm_a;b=1&other=1");
             string where = Search.GetSearchString("User");
             Assert.StartsWith(" where UserId=Id  and '%name%'= 'bob' and '%title%'= 'ab%' and id='5' and age>= '18", where);
             Assert.Contains(" and age<= '60.5", where);

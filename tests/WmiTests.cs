@@ -1,3 +1,4 @@
+using System;
 using System.IO;
 using System.Linq;
 using System.Management;
@@ -19,13 +20,15 @@ namespace Tests
             string cpu = GetInfo.GetCpuInfo();
             Assert.Matches("^[0-9A-F]{8}$", cpu);
             string revision = File.ReadLines("/proc/cpuinfo").First(l => Regex.IsMatch(l, @"^(stepping|CPU revision)\s*:"));
-            Assert.Equal(int.Parse(revision.Split(':')[1]) & 0xF, System.Convert.ToInt32(cpu.Substring(7), 16));
+            Assert.Equal(int.Parse(revision.Split(':')[1]) & 0xF, Convert.ToInt32(cpu.Substring(7), 16));
 
-            var drives = Directory.GetDirectories("/sys/block").Where(d => Directory.Exists(d + "/device"))
+            var drives = Directory.GetDirectories("/sys/block").OrderBy(d => d, StringComparer.Ordinal).Where(d => Directory.Exists(d + "/device"))
                 .Select(d => File.Exists(d + "/device/model") ? File.ReadAllText(d + "/device/model").Trim() : Path.GetFileName(d)).ToList();
             Assert.Equal(drives.Count == 0 ? "" : drives.Last(), GetInfo.GetHDInfo());
 
-            var macs = NetworkInterface.GetAllNetworkInterfaces().Select(n => string.Join(":", n.GetPhysicalAddress().GetAddressBytes().Select(b => b.ToString("X2"))));
+            // WMI's form has colons; the fallback, taken where no adapter has IP enabled, has none.
+            var macs = NetworkInterface.GetAllNetworkInterfaces().Select(n => n.GetPhysicalAddress())
+                .SelectMany(a => new[] { string.Join(":", a.GetAddressBytes().Select(b => b.ToString("X2"))), a.ToString() });
             Assert.Contains(GetInfo.GetMcInfo(), macs);
         }
 
