@@ -6,15 +6,15 @@ namespace Common
     public class ChineseConvertor
     {
         /// <summary>
-        /// Codes 33 to 126 are kept as they are. Every other char, including a space, goes to
-        /// GetPYChar. An empty input returns "", and a null input throws.
+        /// ASCII chars (codes below 127), a space included, are kept as they are. Every other char
+        /// goes to GetPYChar. An empty input returns "", and a null input throws.
         /// </summary>
         public static string GetPYString(string str)
         {
             string tempStr = "";
             foreach (char c in str)
             {
-                if ((int)c >= 33 && (int)c <= 126)
+                if ((int)c < 127)
                 {//字母和符号原样保留 
                     tempStr += c.ToString();
                 }
@@ -76,99 +76,99 @@ namespace Common
             int i = array[0] * 256 + array[1];
             if (i < 45217)
             {
-                return "A";
+                return c;
             }
             else if (i < 45253)
             {
-                return "B";
+                return "A";
             }
             else if (i < 45761)
             {
-                return "C";
+                return "B";
             }
             else if (i < 46318)
             {
-                return "D";
+                return "C";
             }
             else if (i < 46826)
             {
-                return "E";
+                return "D";
             }
             else if (i < 47010)
             {
-                return "F";
+                return "E";
             }
             else if (i < 47297)
             {
-                return "G";
+                return "F";
             }
             else if (i < 47614)
             {
-                return "H";
+                return "G";
             }
             else if (i < 48119)
             {
-                return "J";
+                return "H";
             }
             else if (i < 49062)
             {
-                return "K";
+                return "J";
             }
             else if (i < 49324)
             {
-                return "L";
+                return "K";
             }
             else if (i < 49896)
             {
-                return "M";
+                return "L";
             }
             else if (i < 50371)
             {
-                return "N";
+                return "M";
             }
             else if (i < 50614)
             {
-                return "O";
+                return "N";
             }
             else if (i < 50622)
             {
-                return "P";
+                return "O";
             }
             else if (i < 50906)
             {
-                return "Q";
+                return "P";
             }
             else if (i < 51387)
             {
-                return "R";
+                return "Q";
             }
             else if (i < 51446)
             {
-                return "S";
+                return "R";
             }
             else if (i < 52218)
             {
-                return "T";
+                return "S";
             }
             else if (i < 52698)
             {
-                return "W";
+                return "T";
             }
             else if (i < 52980)
             {
-                return "X";
+                return "W";
             }
             else if (i < 53689)
             {
-                return "Y";
+                return "X";
             }
             else if (i < 54481)
             {
-                return "Z";
+                return "Y";
             }
             else if (i < 55290)
             {
-                return "A";
+                return "Z";
             }
             return "A";
         }

@@ -6,8 +6,8 @@ namespace Common
 {
 	/// <summary>
 	/// Worker threads take items from a shared queue and raise Process for each one. Started runs
-	/// on its own thread alongside them, and Stoped is raised by whichever thread finds the running
-	/// count at zero.
+	/// on its own thread alongside them, and Stoped is raised once, by the thread that brings the
+	/// running count to zero.
 	/// </summary>
 	public class ParallelProcessor<T>
 	{
@@ -140,12 +140,10 @@ namespace Common
 				_startedThread.Name = this.Name + " _startedThread";
 				lock (_queue)
 				{
-					// Each thread is counted before it is launched, so IsStoped cannot read true
-					// while threads are still starting.
+					// Every thread is counted before _startedThread is launched, so IsStoped cannot
+					// read true while threads are still starting.
 					_threadCount++;
 				}
-				Console.WriteLine("_startedThread启动");
-				_startedThread.Start();
 			}
 			_threadPools = new List<Thread>(_concurrencyLevel);
 			for (int i = 0; i < _concurrencyLevel; i++)
@@ -158,6 +156,11 @@ namespace Common
 				}
 				Console.WriteLine(_threadPools[i].Name + "线程启动");
 				_threadPools[i].Start();
+			}
+			if (Started != null)
+			{
+				Console.WriteLine("_startedThread启动");
+				_startedThread.Start();
 			}
 		}
 		public void Cancel()
@@ -244,11 +247,13 @@ namespace Common
 			finally
 			{
 				// Every exit path decrements the count, so the last thread out raises Stoped.
+				bool lastOut;
 				lock (_queue)
 				{
 					_threadCount--;
+					lastOut = IsStoped;
 				}
-				if (IsStoped && Stoped != null)
+				if (lastOut && Stoped != null)
 				{
 					Stoped(this);
 				}
@@ -268,11 +273,13 @@ namespace Common
 			}
 			finally
 			{
+				bool lastOut;
 				lock (_queue)
 				{
 					_threadCount--;
+					lastOut = IsStoped;
 				}
-				if (IsStoped && Stoped != null)
+				if (lastOut && Stoped != null)
 				{
 					Stoped(this);
 				}

@@ -15,11 +15,14 @@ namespace Tests
         }
 
         [Fact]
-        public void GetPYStringGivesTheLetterOfEachBandAndKeepsAscii()
+        public void GetPYStringGivesTheInitialOfEachBandAndKeepsAsciiAndSymbols()
         {
             Assert.Equal(936, Encoding.Default.CodePage);
-            string text = Gbk(0xB0A1) + "x1" + Gbk(0xC9A1) + Gbk(0xCEA1) + Gbk(0xD0A1) + Gbk(0xD6D0);
-            Assert.Equal("Bx1TXYA", ChineseConvertor.GetPYString(text));
+            // The first and last chars of the first band (A), a middle band (N) and the last band (Z).
+            string bands = Gbk(45217) + Gbk(45252) + Gbk(50403) + Gbk(54481) + Gbk(55289);
+            Assert.Equal("AANZZ", ChineseConvertor.GetPYString(bands));
+            Assert.Equal("WZYHSEO GJ", ChineseConvertor.GetPYString("网站优化SEO 工具"));
+            Assert.Equal("BJTJ x1，", ChineseConvertor.GetPYString("北京天津 x1" + Gbk(0xA3AC)));
             Assert.Equal("", ChineseConvertor.GetPYChar(""));
         }
 

@@ -1,5 +1,6 @@
 using System.Collections.Concurrent;
 using System.Linq;
+using System.Threading;
 using Common;
 using Xunit;
 
@@ -7,15 +8,17 @@ namespace Tests
 {
     public class ParallelProcessorTests
     {
-        private readonly ConcurrentBag<int> done = new ConcurrentBag<int>();
+        private ConcurrentBag<int> done;
         private bool started;
-        private bool stoped;
+        private int stoped;
 
         /// <summary>
         /// Runs the numbers 1 to 200 through the processor; the item failOn throws.
         /// </summary>
         private ParallelProcessor<int> Run(ParallelProcessor<int> processor, int failOn)
         {
+            done = new ConcurrentBag<int>();
+            stoped = 0;
             processor.Process += (sender, data) =>
             {
                 done.Add(data);
@@ -25,7 +28,7 @@ namespace Tests
                 }
             };
             processor.Started += sender => started = true;
-            processor.Stoped += sender => stoped = true;
+            processor.Stoped += sender => Interlocked.Increment(ref stoped);
             processor.EnqueueList(Enumerable.Range(1, 200));
             processor.Start();
             processor.SetAllDataEnqueued();
@@ -36,13 +39,17 @@ namespace Tests
         [Fact]
         public void EveryItemIsProcessedBySeveralWorkers()
         {
-            var processor = Run(new ParallelProcessor<int> { ConcurrencyLevel = 4, Name = "all" }, 0);
-            Assert.Equal(Enumerable.Range(1, 200), done.OrderBy(i => i));
-            Assert.True(started);
-            Assert.True(stoped);
-            Assert.True(processor.IsStoped);
-            Assert.True(processor.IsIdle);
-            Assert.Equal(0, processor.ErrorCount);
+            // Workers leaving together raced to raise Stoped, so the run is repeated.
+            for (int run = 0; run < 25; run++)
+            {
+                var processor = Run(new ParallelProcessor<int> { ConcurrencyLevel = 4, Name = "all" }, 0);
+                Assert.Equal(Enumerable.Range(1, 200), done.OrderBy(i => i));
+                Assert.True(started);
+                Assert.Equal(1, stoped);
+                Assert.True(processor.IsStoped);
+                Assert.True(processor.IsIdle);
+                Assert.Equal(0, processor.ErrorCount);
+            }
         }
 
         [Fact]
@@ -52,7 +59,7 @@ namespace Tests
             Assert.Equal(1, processor.ErrorCount);
             Assert.Equal(new[] { 1 }, done.ToArray());
             Assert.Equal(0, processor.QueueCount);
-            Assert.True(stoped);
+            Assert.Equal(1, stoped);
         }
 
         [Fact]
@@ -61,7 +68,7 @@ namespace Tests
             var processor = Run(new ParallelProcessor<int> { Name = "go on", CancelOnError = false, ConcurrencyLevel = 2 }, 7);
             Assert.Equal(1, processor.ErrorCount);
             Assert.Equal(200, done.Count);
-            Assert.True(stoped);
+            Assert.Equal(1, stoped);
         }
     }
 }
