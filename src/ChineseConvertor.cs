@@ -60,7 +60,7 @@ namespace Common
 
         /// <summary>
         /// The char is encoded with Encoding.Default, so the result depends on the system's ANSI
-        /// code page. At least two bytes are read.
+        /// code page. A char that encodes to one byte comes back as it is.
         /// </summary>
         public static string GetPYChar(string c)
         {
@@ -73,7 +73,7 @@ namespace Common
             // The first two bytes are joined into one number. For example, bytes 0xC4 and 0xE3
             // give 196 * 256 + 227 = 50403, which is then compared with the thresholds in
             // ascending order.
-            int i = array[0] * 256 + array[1];
+            int i = array.Length > 1 ? array[0] * 256 + array[1] : array[0];
             if (i < 45217)
             {
                 return c;

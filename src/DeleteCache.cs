@@ -26,10 +26,13 @@ namespace Common
           
         [DllImport("wininet", CharSet = CharSet.Auto, EntryPoint = "DeleteUrlCacheEntryA", SetLastError = true, CallingConvention = CallingConvention.StdCall)]  
         public static extern bool DeleteUrlCacheEntry(IntPtr lpszUrlName);  
+
+        [DllImport("wininet", CharSet = CharSet.Auto, SetLastError = true, CallingConvention = CallingConvention.StdCall)]
+        public static extern bool FindCloseUrlCache(IntPtr hEnumHandle);
           
         /// <summary>
-        /// These offsets assume 4-byte pointers, which gives the fixed 80-byte size. dwReserved and
-        /// dwExemptDelta share offset 76, as a union.
+        /// These offsets assume 4-byte pointers, which gives the fixed 80-byte size, so they hold in a
+        /// 32-bit process only. dwReserved and dwExemptDelta share offset 76, as a union.
         /// </summary>
         [StructLayout(LayoutKind.Explicit, Size = 80)]  
         public struct INTERNET_CACHE_ENTRY_INFOA  
@@ -82,22 +85,23 @@ namespace Common
               
             //清除Group  
             hGroup = FindFirstUrlCacheGroup( 0, 0, IntPtr.Zero, 0, ref GroupID, IntPtr.Zero);  
-            // Error 259 is ERROR_NO_MORE_ITEMS from the Win32 error set.
-            if ((hGroup != IntPtr.Zero) && (259 == Marshal.GetLastWin32Error()))  
-                return;  
-            // Deletes the current group. When that fails with 2 (ERROR_FILE_NOT_FOUND), it moves
-            // to the next group. The loop ends when a failure reports 259 or 2.
-            while(true)  
+            // With no group found (a null handle; error 259 is ERROR_NO_MORE_ITEMS from the Win32
+            // error set), only the entries below are cleared. Otherwise it deletes the current group,
+            // and when that fails, with 2 (ERROR_FILE_NOT_FOUND) or any other error, it moves to the
+            // next group. The loop ends when a failure reports 259 or 2.
+            while (hGroup != IntPtr.Zero)  
             {  
                 // Flag 2 also flushes the URLs held by the group when it is deleted.
                 rtn = DeleteUrlCacheGroup(GroupID, 2, IntPtr.Zero);  
-                if (!rtn && (2 == Marshal.GetLastWin32Error()))  
+                if (!rtn)  
                 {  
                     rtn = FindNextUrlCacheGroup(hGroup, ref GroupID, IntPtr.Zero);  
                 }  
                 if (!rtn && ((259 == Marshal.GetLastWin32Error()) || (2 == Marshal.GetLastWin32Error())))  
                     break;  
             }  
+            if (hGroup != IntPtr.Zero)
+                FindCloseUrlCache(hGroup);
             //清除Cache    
             hGroup = FindFirstUrlCacheEntry(null, IntPtr.Zero, ref dwEntrySize);  
             if ((hGroup == IntPtr.Zero) && (259 == Marshal.GetLastWin32Error()))  
@@ -113,11 +117,12 @@ namespace Common
             while (true)  
             {  
                 // Only lpszSourceUrlName is read. It points into the same unmanaged buffer, so the
-                // buffer must stay allocated until the delete call.
-                INTERNET_CACHE_ENTRY_INFOA structObj = (INTERNET_CACHE_ENTRY_INFOA)Marshal.PtrToStructure(hEntry, typeof(INTERNET_CACHE_ENTRY_INFOA));  
+                // buffer must stay allocated until the delete call. It follows the 4-byte
+                // dwStructSize at pointer alignment: offset 4 in a 32-bit process, 8 in a 64-bit one.
+                IntPtr lpszSourceUrlName = Marshal.ReadIntPtr(hEntry, IntPtr.Size);  
                 // Resets the size to the allocated capacity before the next call can overwrite it.
                 dwEntrySize = dwEntrySize2;  
-                rtn = DeleteUrlCacheEntry(structObj.lpszSourceUrlName);  
+                rtn = DeleteUrlCacheEntry(lpszSourceUrlName);  
                 if (!rtn)  
                 {  
                     rtn = FindNextUrlCacheEntry(hGroup, hEntry, ref dwEntrySize);  
@@ -141,6 +146,7 @@ namespace Common
                 }  
                   
             }  
+            FindCloseUrlCache(hGroup);
             Marshal.FreeHGlobal(hEntry);  
         }
 

@@ -82,12 +82,18 @@ namespace Common
                 msgMail.Attachments.Add(attchMsg);
             }
 
-            // Every call adds another subscription. SendCompleted is raised only for SendAsync,
-            // not for Send.
+            // The handler is taken off first, so repeated calls keep one subscription. SendCompleted
+            // is raised only for SendAsync, not for Send.
+            client.SendCompleted -= new SendCompletedEventHandler(SendCompletedCallback);
             client.SendCompleted += new SendCompletedEventHandler(SendCompletedCallback);
 
-            // Send blocks the caller and throws SmtpException on failure.
-            client.Send(msgMail);
+            // Send blocks the caller and throws SmtpException on failure. Sent or not, the message
+            // and its attachments are disposed afterwards, which closes the attached file.
+            using (msgMail)
+            using (msgMail.Attachments)
+            {
+                client.Send(msgMail);
+            }
         }
 
         private void SendCompletedCallback(object sender, AsyncCompletedEventArgs e)

@@ -154,7 +154,9 @@ namespace Common
             string htmlCode = client.GetString();
             // Takes the first d.d.d.d text anywhere in the page; the parts are not range-checked.
             string IP = System.Text.RegularExpressions.Regex.Match(htmlCode, @"\d+\.\d+\.\d+\.\d+").Value;
-            IP += System.Text.RegularExpressions.Regex.Match(htmlCode, @"(([a-f0-9]{1,4}:){7}[a-f0-9]{1,4})|(:(:[a-f0-9]{1,4}){1,7})|(([a-f0-9]{1,4}:){1,7}:)").Value;
+            // An IPv6 address is looked for only where the page shows no IPv4 one.
+            if (IP.Length == 0)
+                IP += System.Text.RegularExpressions.Regex.Match(htmlCode, @"(([a-f0-9]{1,4}:){7}[a-f0-9]{1,4})|(:(:[a-f0-9]{1,4}){1,7})|(([a-f0-9]{1,4}:){1,7}:)").Value;
             return IP;
         }
 

@@ -31,20 +31,21 @@ namespace Common
 			foreach (object sourceItem in source)
 			{
 				// default(T) is null only for reference types, so each of those items gets a fresh
-				// instance.
-				T targetItem = default(T) == null ? new T() : default(T);
+				// instance. The item is boxed once, so a value type keeps the copied properties.
+				object targetItem = default(T) == null ? new T() : default(T);
 				CloneSameProperties(sourceItem, targetItem);
-				result.Add(targetItem);
+				result.Add((T)targetItem);
 			}
 			return result;
 		}
 		public static IList EnumToList(Type enumType)
 		{
 			ArrayList items = new ArrayList();
-			foreach (int value in Enum.GetValues(enumType))
+			foreach (Enum value in Enum.GetValues(enumType))
 			{
-				// The item text is the member name, and its value is the number as text.
-				ListItem item = new ListItem(Enum.GetName(enumType, value), value.ToString());
+				// The item text is the member name, and its value is the number as text, whatever
+				// the enum's underlying type.
+				ListItem item = new ListItem(Enum.GetName(enumType, value), value.ToString("D"));
 				items.Add(item);
 			}
 			return items;

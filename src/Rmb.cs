@@ -82,7 +82,9 @@ namespace Common
                 }
                 else if (length >= 11)
                 {
+                    // A zero 10^4 digit in a nonzero group of ten-thousands still takes its unit.
                     str6 = "";
+                    str7 = PredefinedReadingConstantsStr2.Substring(i, 1);
                     num2++;
                 }
                 else

@@ -26,17 +26,17 @@ namespace Common
                     string v = _c[k];
                     if (k.ToLower() == Key.ToLower())
                     {
-                        _returnstr += "&" + k + "=" + Value;
+                        _returnstr += "&" + HttpUtility.UrlEncode(k) + "=" + HttpUtility.UrlEncode(Value);
                         _flag = true;
                     }
                     else
                     {
-                        _returnstr += "&" + k + "=" + v;
+                        _returnstr += "&" + HttpUtility.UrlEncode(k) + "=" + HttpUtility.UrlEncode(v);
                     }
                 }
             }
             if (!_flag)
-                _returnstr += "&" + Key + "=" + Value;
+                _returnstr += "&" + HttpUtility.UrlEncode(Key) + "=" + HttpUtility.UrlEncode(Value);
             //返回QueryString
             if (_returnstr.Length > 0)
             {
@@ -62,22 +62,25 @@ namespace Common
             bool _flag = false;
             foreach (string k in _c.AllKeys)
             {
+                // A bare token without '=' has a null key; it is left out, as in the overload above.
+                if (string.IsNullOrEmpty(k))
+                    continue;
                 string v = _c[k];
                 if (!Extra.Contains(k.ToLower()))
                 {
                     if (k.ToLower() == Key.ToLower())
                     {
-                        _returnstr += "&" + k + "=" + Value;
+                        _returnstr += "&" + HttpUtility.UrlEncode(k) + "=" + HttpUtility.UrlEncode(Value);
                         _flag = true;
                     }
                     else
                     {
-                        _returnstr += "&" + k + "=" + v;
+                        _returnstr += "&" + HttpUtility.UrlEncode(k) + "=" + HttpUtility.UrlEncode(v);
                     }
                 }
             }
             if (!_flag)
-                _returnstr += "&" + Key + "=" + Value;
+                _returnstr += "&" + HttpUtility.UrlEncode(Key) + "=" + HttpUtility.UrlEncode(Value);
             //返回QueryString
             if (_returnstr.Length > 0)
             {
@@ -189,13 +192,13 @@ namespace Common
                             case "DropDownList":
                                 if (((DropDownList)item).SelectedValue != "")
                                 {
-                                    resultstr.Add(((DropDownList)item).ID + "=" + StringPlus.SafeStr(((DropDownList)item).SelectedValue));
+                                    resultstr.Add(((DropDownList)item).ID + "=" + HttpUtility.UrlEncode(StringPlus.SafeStr(((DropDownList)item).SelectedValue)));
                                 }
                                 break;
                             case "TextBox":
                                 if (((TextBox)item).Text != "")
                                 {
-                                    resultstr.Add(((TextBox)item).ID + "=" + StringPlus.SafeStr(((TextBox)item).Text));
+                                    resultstr.Add(((TextBox)item).ID + "=" + HttpUtility.UrlEncode(StringPlus.SafeStr(((TextBox)item).Text)));
                                 }
                                 break;
                         }
@@ -228,7 +231,7 @@ namespace Common
                         controlidstr = controlidstr.Replace("ts_", "");
                         if (IsColumnName(controlidstr))
                         {
-                            resultstr.Add("'%" + controlidstr + "%'= '" + StringPlus.SafeStr(_c[r]) + "'");
+                            resultstr.Add(controlidstr + " like '%" + StringPlus.SafeStr(_c[r]) + "%'");
                         }
                     }
                     else if (controlidstr.Contains("tf_"))
@@ -236,7 +239,7 @@ namespace Common
                         controlidstr = controlidstr.Replace("tf_", "");
                         if (IsColumnName(controlidstr))
                         {
-                            resultstr.Add("'%" + controlidstr + "%'= '" + StringPlus.SafeStr(_c[r]) + "%'");
+                            resultstr.Add(controlidstr + " like '" + StringPlus.SafeStr(_c[r]) + "%'");
                         }
                     }
                     else if (controlidstr.Contains("rq_"))
@@ -257,7 +260,7 @@ namespace Common
                             controlidstr = controlidstr.Replace("rqe_", "");
                             if (IsColumnName(controlidstr))
                             {
-                                resultstr.Add(controlidstr + ">= '" + StringPlus.SafeStr(_c[r]));
+                                resultstr.Add(controlidstr + ">= '" + StringPlus.SafeStr(_c[r]) + "'");
                             }
                         }
                     }
@@ -268,7 +271,7 @@ namespace Common
                             controlidstr = controlidstr.Replace("rmqe_", "");
                             if (IsColumnName(controlidstr))
                             {
-                                resultstr.Add(controlidstr + "<= '" + StringPlus.SafeStr(_c[r]));
+                                resultstr.Add(controlidstr + "<= '" + StringPlus.SafeStr(_c[r]) + "'");
                             }
                         }
                     }
@@ -300,7 +303,7 @@ namespace Common
                         controlidstr = controlidstr.Replace("ts_", "");
                         if (IsColumnName(controlidstr))
                         {
-                            resultstr.Add("'%" + controlidstr + "%'= '" + StringPlus.SafeStr(_c[r]) + "'");
+                            resultstr.Add(controlidstr + " like '%" + StringPlus.SafeStr(_c[r]) + "%'");
                         }
                     }
                     else if (controlidstr.Contains("tf_"))
@@ -308,7 +311,7 @@ namespace Common
                         controlidstr = controlidstr.Replace("tf_", "");
                         if (IsColumnName(controlidstr))
                         {
-                            resultstr.Add("'%" + controlidstr + "%'= '" + StringPlus.SafeStr(_c[r]) + "%'");
+                            resultstr.Add(controlidstr + " like '" + StringPlus.SafeStr(_c[r]) + "%'");
                         }
                     }
                     else if (controlidstr.Contains("rq_"))
@@ -329,7 +332,7 @@ namespace Common
                             controlidstr = controlidstr.Replace("rqe_", "");
                             if (IsColumnName(controlidstr))
                             {
-                                resultstr.Add(controlidstr + ">= '" + StringPlus.SafeStr(_c[r]));
+                                resultstr.Add(controlidstr + ">= '" + StringPlus.SafeStr(_c[r]) + "'");
                             }
                         }
                     }
@@ -340,7 +343,7 @@ namespace Common
                             controlidstr = controlidstr.Replace("rmqe_", "");
                             if (IsColumnName(controlidstr))
                             {
-                                resultstr.Add(controlidstr + "<= '" + StringPlus.SafeStr(_c[r]));
+                                resultstr.Add(controlidstr + "<= '" + StringPlus.SafeStr(_c[r]) + "'");
                             }
                         }
                     }
@@ -407,7 +410,7 @@ namespace Common
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static string GetSearchString()
         {
-            string result = " where ";
+            string result = " where 1=1 ";
             ArrayList _array = new ArrayList();
             GetSearchParamFromQueryString(ref _array);
             if (_array != null)
@@ -423,7 +426,7 @@ namespace Common
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static string GetSearchString(ControlCollection controls)
         {
-            string result = " where ";
+            string result = " where 1=1 ";
             ArrayList _array = new ArrayList();
             GetSearchParamFromQueryString(ref _array, controls);
             if (_array != null)
@@ -453,22 +456,27 @@ namespace Common
                     switch (item.GetType().Name)
                     {
                         case "DropDownList":
-                            ((DropDownList)item).SelectedValue = FieldValue;
+                            if (((DropDownList)item).Items.Count == 0 || ((DropDownList)item).Items.FindByValue(FieldValue) != null)
+                                ((DropDownList)item).SelectedValue = FieldValue;
                             break;
                         case "RadioButtonList":
-                            ((RadioButtonList)item).SelectedValue = FieldValue;
+                            if (((RadioButtonList)item).Items.Count == 0 || ((RadioButtonList)item).Items.FindByValue(FieldValue) != null)
+                                ((RadioButtonList)item).SelectedValue = FieldValue;
                             break;
                         case "TextBox":
                             ((TextBox)item).Text = FieldValue;
                             break;
                         case "Label":
-                            ((Label)item).Text = FieldValue;
+                            // A Label renders its text as it is, so the value is encoded first.
+                            ((Label)item).Text = HttpUtility.HtmlEncode(FieldValue);
                             break;
                         case "HiddenField":
                             ((HiddenField)item).Value = FieldValue;
                             break;
                         case "CheckBox":
-                            ((CheckBox)item).Checked = bool.Parse(FieldValue);
+                            bool isChecked;
+                            if (bool.TryParse(FieldValue, out isChecked))
+                                ((CheckBox)item).Checked = isChecked;
                             break;
                         case "CheckBoxList":
 

@@ -65,9 +65,9 @@ namespace Common
             var byStr = Encoding.UTF8.GetBytes(str);
             for (var i = 0; i < byStr.Length; i++)
             {
-                // Each UTF-8 byte is written as lowercase hex after '%', even unreserved ASCII:
-                // "é" gives "%c3%a9".
-                sb.Append(@"%" + Convert.ToString(byStr[i], 16));
+                // Each UTF-8 byte is written as two lowercase hex digits after '%', even unreserved
+                // ASCII: "é" gives "%c3%a9" and a tab "%09".
+                sb.Append(@"%" + Convert.ToString(byStr[i], 16).PadLeft(2, '0'));
             }
 
             return sb.ToString();
@@ -79,7 +79,8 @@ namespace Common
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static string DelLastComma(string str)
         {
-            return DelLastChar(str, @",");
+            // Only a comma that ends the string is removed: "a,b," gives "a,b" and "a,b" stays.
+            return str != null && str.EndsWith(@",") ? DelLastChar(str, @",") : str;
         }
 
         /// <summary>
@@ -148,8 +149,9 @@ namespace Common
                 if (str.Length > length && length > 0)
                 {
                     // The end marker counts toward length: "abcdefghij", 6, "..." gives "abc...".
-                    // A null or blank endstr falls back to "...".
-                    returnStr = str.Substring(0, length - endstr.Length);
+                    // A null or blank endstr falls back to "...". A length shorter than endstr leaves
+                    // endstr alone.
+                    returnStr = str.Substring(0, Math.Max(0, length - endstr.Length));
                     returnStr = returnStr + endstr;
                 }
             }
@@ -412,7 +414,11 @@ namespace Common
             {
                 var result = string.Empty;
                 //获取CDNIP地址  
-                result = HttpContext.Current.Request.ServerVariables["HTTP_X_FORWARDED_FOR"];
+                // Any client can send the forwarded header itself, so it is read only when the
+                // request came through a proxy on this machine or the local network.
+                var remote = HttpContext.Current.Request.ServerVariables["REMOTE_ADDR"] ?? "";
+                if (remote == "127.0.0.1" || remote == "::1" || remote.StartsWith("10.") || remote.StartsWith("192.168") || remote.StartsWith("172.16."))
+                    result = HttpContext.Current.Request.ServerVariables["HTTP_X_FORWARDED_FOR"];
 
                 if (result != null && result != string.Empty)
                 {
@@ -443,6 +449,8 @@ namespace Common
                                     return temparyip[i];
                                 }
                             }
+                            // No entry passed, so the remote address is used below.
+                            result = null;
                         }
                         else if (IsIPAddress(result)) //代理即是IP格式
                             return result;
@@ -582,15 +590,15 @@ namespace Common
         {
             System.Text.Encoding Encode = System.Text.Encoding.Default;
             byte[] buffer = stringData;
-            // Needs at least three bytes. Big-endian UTF-16 and UTF-8 are told apart by their byte
-            // order marks; anything unmatched is read as GB2312, so the Default set above is
-            // always replaced. The mark bytes stay in the buffer, and GetString will not skip
-            // them.
-            if (buffer[0] == 0xFE && buffer[1] == 0xFF && buffer[2] == 0x00)
+            // Needs at least three bytes. UTF-16 of either byte order and UTF-8 are told apart by
+            // their byte order marks; anything unmatched is read as GB2312, so the Default set
+            // above is always replaced. The mark bytes stay in the buffer, and GetString will not
+            // skip them.
+            if (buffer[0] == 0xFE && buffer[1] == 0xFF)
             {
                 Encode = System.Text.Encoding.BigEndianUnicode;
             }
-            else if (buffer[0] == 0xFF && buffer[1] == 0xFE && buffer[2] == 0x41)
+            else if (buffer[0] == 0xFF && buffer[1] == 0xFE)
             {
                 Encode = System.Text.Encoding.Unicode;
             }

@@ -27,7 +27,8 @@ namespace Common
             }
             int length = str.Length;
             int num6 = Sfind.Length;
-            while ((index + num6) <= length)
+            // An empty string matches nowhere: without the length test the window would never move.
+            while (num6 > 0 && (index + num6) <= length)
             {
                 num3++;
                 bool flag = false;
@@ -90,7 +91,7 @@ namespace Common
             {
                 for (int j = 0; j <= (text.Length - i); j++)
                 {
-                    if (text2.IndexOf(text.Substring(j, i)) != -1)
+                    if (text2.IndexOf(text.Substring(j, i), StringComparison.Ordinal) != -1)
                     {
                         return text.Substring(j, i);
                     }
@@ -112,7 +113,7 @@ namespace Common
             {
                 for (int j = 0; j <= (text.Length - i); j++)
                 {
-                    if ((text2.IndexOf(text.Substring(j, i)) != -1) && (text.Substring(j, i).Length >= 1))
+                    if ((text2.IndexOf(text.Substring(j, i), StringComparison.Ordinal) != -1) && (text.Substring(j, i).Length >= 1))
                     {
                         list.Add(text.Substring(j, i));
                     }
@@ -137,7 +138,7 @@ namespace Common
             {
                 for (int j = 0; j <= (text.Length - i); j++)
                 {
-                    if ((text2.IndexOf(text.Substring(j, i)) != -1) && (text.Substring(j, i).Length >= 1))
+                    if ((text2.IndexOf(text.Substring(j, i), StringComparison.Ordinal) != -1) && (text.Substring(j, i).Length >= 1))
                     {
                         if (list.Count <= 0)
                         {
@@ -145,7 +146,7 @@ namespace Common
                             continue;
                         }
                         num = 0;
-                        while ((num < list.Count) && (list[num].ToString().IndexOf(text.Substring(j, i)) == -1))
+                        while ((num < list.Count) && (list[num].ToString().IndexOf(text.Substring(j, i), StringComparison.Ordinal) == -1))
                         {
                             num++;
                         }
@@ -177,25 +178,25 @@ namespace Common
             {
                 for (int j = 0; j <= (text.Length - i); j++)
                 {
-                    if ((text2.IndexOf(text.Substring(j, i)) != -1) && (text.Substring(j, i).Length >= 1))
+                    if ((text2.IndexOf(text.Substring(j, i), StringComparison.Ordinal) != -1) && (text.Substring(j, i).Length >= 1))
                     {
                         if (list4.Count <= 0)
                         {
                             list4.Add(text.Substring(j, i));
-                            list.Add(text2.IndexOf(text.Substring(j, i)));
+                            list.Add(text2.IndexOf(text.Substring(j, i), StringComparison.Ordinal));
                             list2.Add(j);
                             list3.Add(i);
                             continue;
                         }
                         num = 0;
-                        while ((num < list4.Count) && (list4[num].ToString().IndexOf(text.Substring(j, i)) == -1))
+                        while ((num < list4.Count) && (list4[num].ToString().IndexOf(text.Substring(j, i), StringComparison.Ordinal) == -1))
                         {
                             num++;
                         }
                         if (num == list4.Count)
                         {
                             list4.Add(text.Substring(j, i));
-                            list.Add(text2.IndexOf(text.Substring(j, i)));
+                            list.Add(text2.IndexOf(text.Substring(j, i), StringComparison.Ordinal));
                             list2.Add(j);
                             list3.Add(i);
                         }
@@ -223,24 +224,24 @@ namespace Common
             {
                 for (int j = 0; j <= (text.Length - i); j++)
                 {
-                    if ((text2.IndexOf(text.Substring(j, i)) != -1) && (text.Substring(j, i).Length >= 1))
+                    if ((text2.IndexOf(text.Substring(j, i), StringComparison.Ordinal) != -1) && (text.Substring(j, i).Length >= 1))
                     {
                         if (list3.Count <= 0)
                         {
                             list3.Add(text.Substring(j, i));
-                            list.Add(text2.IndexOf(text.Substring(j, i)));
+                            list.Add(text2.IndexOf(text.Substring(j, i), StringComparison.Ordinal));
                             list2.Add(j);
                             continue;
                         }
                         num = 0;
-                        while ((num < list3.Count) && (list3[num].ToString().IndexOf(text.Substring(j, i)) == -1))
+                        while ((num < list3.Count) && (list3[num].ToString().IndexOf(text.Substring(j, i), StringComparison.Ordinal) == -1))
                         {
                             num++;
                         }
                         if (num == list3.Count)
                         {
                             list3.Add(text.Substring(j, i));
-                            list.Add(text2.IndexOf(text.Substring(j, i)));
+                            list.Add(text2.IndexOf(text.Substring(j, i), StringComparison.Ordinal));
                             list2.Add(j);
                         }
                     }

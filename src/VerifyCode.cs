@@ -52,6 +52,7 @@ namespace Common
                     int num8 = random.Next(image.Height);
                     graphics.DrawRectangle(pen, num7, num8, 1, 1);
                 }
+                pen.Dispose();
             }
             int x = 0;
             int y = 0;
@@ -65,8 +66,9 @@ namespace Common
             num12 = num14 * 2;
             for (int j = 0; j < code.Length; j++)
             {
-                int num16 = random.Next(this.Colors.Length - 1);
-                int num17 = random.Next(this.Fonts.Length - 1);
+                // The upper bound is exclusive, so every color and font can be picked.
+                int num16 = random.Next(this.Colors.Length);
+                int num17 = random.Next(this.Fonts.Length);
                 Font font = new Font(this.Fonts[num17], (float) fontSize, FontStyle.Bold);
                 Brush brush = new SolidBrush(this.Colors[num16]);
                 if ((j % 2) == 1)
@@ -79,12 +81,19 @@ namespace Common
                 }
                 x = j * num2;
                 graphics.DrawString(code.Substring(j, 1), font, brush, (float) x, (float) y);
+                font.Dispose();
+                brush.Dispose();
             }
-            graphics.DrawRectangle(new Pen(Color.Gainsboro, 0f), 0, 0, image.Width - 1, image.Height - 1);
+            using (Pen border = new Pen(Color.Gainsboro, 0f))
+            {
+                graphics.DrawRectangle(border, 0, 0, image.Width - 1, image.Height - 1);
+            }
             // Graphics must be released before TwistImage reads pixels, so drawing is complete.
             graphics.Dispose();
             // The twist runs after the border is drawn, so the border is distorted too.
-            image = this.TwistImage(image, true, 8.0, 4.0);
+            Bitmap drawn = image;
+            image = this.TwistImage(drawn, true, 8.0, 4.0);
+            drawn.Dispose();
             return image;
         }
 
@@ -97,7 +106,7 @@ namespace Common
             Bitmap image = new Bitmap(srcBmp.Width, srcBmp.Height);
             Graphics graphics = Graphics.FromImage(image);
             // Pixels shifted away leave this white background visible.
-            graphics.FillRectangle(new SolidBrush(Color.White), 0, 0, image.Width, image.Height);
+            graphics.FillRectangle(Brushes.White, 0, 0, image.Width, image.Height);
             graphics.Dispose();
             double num = bXDir ? ((double) image.Height) : ((double) image.Width);
             for (int i = 0; i < image.Width; i++)
@@ -167,7 +176,8 @@ namespace Common
             image.Save(stream, System.Drawing.Imaging.ImageFormat.Jpeg);
             context.Response.ClearContent();
             context.Response.ContentType = "image/jpeg";
-            context.Response.BinaryWrite(stream.GetBuffer());
+            // ToArray holds only the image's bytes; GetBuffer would add the unused capacity.
+            context.Response.BinaryWrite(stream.ToArray());
             stream.Close();
             stream = null;
             image.Dispose();

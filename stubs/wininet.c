@@ -1,9 +1,10 @@
 /*
- * Stand-in for WinINet's URL cache (wininet.dll), which Mono cannot load here: only the six
+ * Stand-in for WinINet's URL cache (wininet.dll), which Mono cannot load here: only the seven
  * functions DeleteCache imports. The cache is the regular files of the folder named by the
  * environment variable WININET_CACHE, one entry per file, its URL being the file's name. There are
  * no cache groups. Failures leave a Win32 error code in errno, which Mono's
- * Marshal.GetLastWin32Error reads: 259 no more items, 2 not found, 122 buffer too small.
+ * Marshal.GetLastWin32Error reads: 259 no more items, 2 not found, 6 invalid handle, 122 buffer
+ * too small.
  */
 #include <dirent.h>
 #include <errno.h>
@@ -15,10 +16,23 @@
 #include <unistd.h>
 
 #define ERROR_FILE_NOT_FOUND 2
+#define ERROR_INVALID_HANDLE 6
 #define ERROR_INSUFFICIENT_BUFFER 122
 #define ERROR_NO_MORE_ITEMS 259
-/* The caller reads an 80-byte INTERNET_CACHE_ENTRY_INFOA whose URL pointer is at offset 4. */
-#define ENTRY_HEADER 80
+/* INTERNET_CACHE_ENTRY_INFOA in the platform's own layout: 80 bytes with 4-byte pointers. */
+struct entry_info
+{
+    uint32_t dwStructSize;
+    char *lpszSourceUrlName;
+    char *lpszLocalFileName;
+    uint32_t CacheEntryType, dwUseCount, dwHitRate, dwSizeLow, dwSizeHigh;
+    uint32_t times[8];
+    void *lpHeaderInfo;
+    uint32_t dwHeaderInfoSize;
+    char *lpszFileExtension;
+    uint32_t dwExemptDelta;
+};
+#define ENTRY_HEADER ((int32_t)sizeof(struct entry_info))
 
 struct find
 {
@@ -62,10 +76,10 @@ static int fill(struct find *find, void *buffer, int32_t *size)
         return 0;
     }
     memset(buffer, 0, ENTRY_HEADER);
-    *(uint32_t *)buffer = ENTRY_HEADER;
     url = (char *)buffer + ENTRY_HEADER;
     strcpy(url, find->pending);
-    memcpy((char *)buffer + 4, &url, sizeof url);
+    ((struct entry_info *)buffer)->dwStructSize = ENTRY_HEADER;
+    ((struct entry_info *)buffer)->lpszSourceUrlName = url;
     *size = needed;
     find->has_pending = 0;
     return 1;
@@ -128,8 +142,20 @@ void *FindFirstUrlCacheGroup(int32_t flags, int32_t filter, void *condition, int
 
 int FindNextUrlCacheGroup(void *handle, int64_t *group, void *reserved)
 {
-    errno = ERROR_NO_MORE_ITEMS;
+    errno = handle == NULL ? ERROR_INVALID_HANDLE : ERROR_NO_MORE_ITEMS;
     return 0;
+}
+
+int FindCloseUrlCache(void *handle)
+{
+    if (handle == NULL)
+    {
+        errno = ERROR_INVALID_HANDLE;
+        return 0;
+    }
+    closedir(((struct find *)handle)->dir);
+    free(handle);
+    return 1;
 }
 
 int DeleteUrlCacheGroup(int64_t group, int32_t flags, void *reserved)

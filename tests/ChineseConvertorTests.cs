@@ -23,6 +23,8 @@ namespace Tests
             Assert.Equal("AANZZ", ChineseConvertor.GetPYString(bands));
             Assert.Equal("WZYHSEO GJ", ChineseConvertor.GetPYString("网站优化SEO 工具"));
             Assert.Equal("BJTJ x1，", ChineseConvertor.GetPYString("北京天津 x1" + Gbk(0xA3AC)));
+            // Control chars that encode to one byte come back as they are.
+            Assert.Equal("A\u007f\u0085B", ChineseConvertor.GetPYString("啊\u007f\u0085北"));
             Assert.Equal("", ChineseConvertor.GetPYChar(""));
         }
 

@@ -45,7 +45,7 @@ namespace Tests
                     {
                     }
                     string caller = ((IPEndPoint)client.Client.RemoteEndPoint).Address.ToString();
-                    byte[] body = Encoding.UTF8.GetBytes("<html><body>本机IP:&nbsp;" + caller + " 北京市</body></html>");
+                    byte[] body = Encoding.UTF8.GetBytes("<html><style>p::before{}</style><body>本机IP:&nbsp;" + caller + " 北京市</body></html>");
                     byte[] head = Encoding.ASCII.GetBytes("HTTP/1.0 200 OK\r\nContent-Type: text/html; charset=utf-8\r\nContent-Length: " + body.Length + "\r\n\r\n");
                     stream.Write(head, 0, head.Length);
                     stream.Write(body, 0, body.Length);
@@ -87,6 +87,8 @@ namespace Tests
                 var to = new MailAddress("boss@example.com");
                 mail.SendMail(from, to, "Daily report", "<p>ranks are up</p>", attachment, "report.txt");
                 mail.SendMail(from, to, "No attachment", "<p>plain</p>");
+                // The attachment's file is closed once the mail is sent.
+                File.WriteAllText(attachment, "next report");
 
                 string[] sent = Directory.GetFiles(Path.Combine(box, "new")).Select(File.ReadAllText).ToArray();
                 Assert.Equal(2, sent.Length);

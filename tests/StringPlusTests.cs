@@ -14,7 +14,7 @@ namespace Tests
             Assert.Equal(new[] { "a", "", "b" }, StringPlus.GetStrArray("a,,b"));
             Assert.Equal("a;b;c", StringPlus.GetArrayStr(new List<string> { "a", "b", "c" }, ";"));
             Assert.Equal("", StringPlus.GetArrayStr(new List<string>(), ";"));
-            Assert.Equal("a,b", StringPlus.DelLastComma("a,b,c"));
+            Assert.Equal("a,b", StringPlus.DelLastComma("a,b,"));
             Assert.Equal("  ", StringPlus.DelLastChar("  ", ","));
             Assert.Equal("abc", StringPlus.Left("abcdef", 3));
             Assert.Equal("abcdef", StringPlus.Left("abcdef", 0));
@@ -50,7 +50,7 @@ namespace Tests
             Assert.Equal("", StringPlus.RegularInput(@"\d*", "ab"));
             Assert.Equal(new[] { "123", "45" }, StringPlus.RegularsInput(@"\d+", "ab 123 cd 45").Cast<string>());
             Assert.Equal("900150983CD24FB0D6963F7D28E17F72", StringPlus.MD5("abc"));
-            Assert.Equal("%61%c3%a9", StringPlus.UrlEncode("aé"));
+            Assert.Equal("%61%c3%a9%09", StringPlus.UrlEncode("aé\t"));
             Assert.True(StringPlus.IsIPAddress("1.2.3.4"));
             Assert.False(StringPlus.IsIPAddress("1.2.3"));
         }
@@ -63,7 +63,7 @@ namespace Tests
             Assert.Equal('中', StringPlus.FullCodeToHalfCode('中'));
             Assert.Same(Encoding.UTF8, StringPlus.GetEncoding(new byte[] { 0xEF, 0xBB, 0xBF, 0x41 }));
             Assert.Same(Encoding.BigEndianUnicode, StringPlus.GetEncoding(new byte[] { 0xFE, 0xFF, 0x00, 0x41 }));
-            Assert.Same(Encoding.Unicode, StringPlus.GetEncoding(new byte[] { 0xFF, 0xFE, 0x41, 0x00 }));
+            Assert.Same(Encoding.Unicode, StringPlus.GetEncoding(new byte[] { 0xFF, 0xFE, 0x2D, 0x4E }));
             Assert.Equal(936, StringPlus.GetEncoding(new byte[] { 0xD6, 0xD0, 0x41 }).CodePage);
             Assert.Equal("abcd...", StringPlus.stringformat("abcdef", 4));
             Assert.Equal("中文...", StringPlus.stringformat("中文字符", 4));

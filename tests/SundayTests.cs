@@ -1,3 +1,4 @@
+using System.Threading.Tasks;
 using Common;
 using Xunit;
 
@@ -13,6 +14,9 @@ namespace Tests
             Assert.Equal(3, sunday.findChr("ab", "xxabyyabzzab"));
             Assert.Equal(0, sunday.findChr("hello world", "xyz"));
             Assert.Equal(2, sunday.findChr("abcabd", "b"));
+            var empty = Task.Run(() => sunday.findChr("abc", ""));
+            Assert.True(empty.Wait(5000), "findChr did not return");
+            Assert.Equal(0, empty.Result);
         }
 
         [Fact]

@@ -65,6 +65,11 @@ namespace Tests
             Assert.Equal("kind=a&page=1", Search.ReplaceQueryField("page", "1", new StringCollection { "PAGE", "sort" }));
             Assert.Equal("http://127.0.0.1/shop/list.aspx?page=3&kind=a&Sort=name", Search.GetFullSearchUrl("page", "3"));
             Assert.Equal("list.aspx", Search.GetUrlFileName());
+
+            // Keys and values go back into a link encoded; a bare token is left out.
+            Open("q=%22x%22+y&a%26b=1&flag");
+            Assert.Equal("q=%22x%22+y&a%26b=1&page=%e4%b8%ad+1", Search.ReplaceQueryField("page", "中 1"));
+            Assert.Equal("q=%22x%22+y&page=1", Search.ReplaceQueryField("page", "1", new StringCollection { "A&B" }));
         }
 
         [Fact]
@@ -76,14 +81,14 @@ namespace Tests
             kind.Items.Add(new ListItem("all", ""));
             kind.Items.Add(new ListItem("books", "7"));
             kind.SelectedValue = "7";
-            panel.Controls.Add(new TextBox { ID = "fm_name", Text = "O'Neil" });
+            panel.Controls.Add(new TextBox { ID = "fm_name", Text = "O'Neil & Co" });
             panel.Controls.Add(new TextBox { ID = "fm_empty" });
             panel.Controls.Add(new TextBox { ID = "note", Text = "skipped" });
             page.Controls.Add(panel);
             page.Controls.Add(kind);
             Open("");
-            Assert.Equal("fm_name=O''Neil&fm_kind=7", Search.GetSearchString(page));
-            Assert.Equal("http://127.0.0.1/shop/list.aspx?fm_name=O''Neil&fm_kind=7", Search.GetFullSearchUrl(page));
+            Assert.Equal("fm_name=O%27%27Neil+%26+Co&fm_kind=7", Search.GetSearchString(page));
+            Assert.Equal("http://127.0.0.1/shop/list.aspx?fm_name=O%27%27Neil+%26+Co&fm_kind=7", Search.GetFullSearchUrl(page));
         }
 
         [Fact]
@@ -94,18 +99,21 @@ namespace Tests
             page.Controls.Add(new Panel { Controls = { city } });
             Open("fm_ts_name=bob&fm_tf_title=ab&fm_rq_id=5&fm_rqe_age=18&fm_rmqe_age=60.5&fm_city=O'x&fm_rqe_bad=1a&fm_rmqe_bad=2.&fm_a;b=1&other=1");
             string where = Search.GetSearchString("User");
-            Assert.StartsWith(" where UserId=Id  and '%name%'= 'bob' and '%title%'= 'ab%' and id='5' and age>= '18", where);
-            Assert.Contains(" and age<= '60.5", where);
+            Assert.StartsWith(" where UserId=Id  and name like '%bob%' and title like 'ab%' and id='5' and age>= '18' and age<= '60.5'", where);
             Assert.EndsWith(" and city= 'O''x'", where);
             Assert.DoesNotContain("bad", where);
             Assert.DoesNotContain("other", where);
             Assert.DoesNotContain("a;b", where);
 
             Open("fm_city=O'x");
-            Assert.Equal(" where  and city= 'O''x'", Search.GetSearchString());
+            Assert.Equal(" where 1=1  and city= 'O''x'", Search.GetSearchString());
             Assert.Equal(" where ShopId=Id  and city= 'O''x'", Search.GetSearchString("Shop", page));
             Assert.Equal("O'x", city.Text);
-            Assert.Equal(" where  and city= 'O''x'", Search.GetSearchString(page.Controls));
+            Assert.Equal(" where 1=1  and city= 'O''x'", Search.GetSearchString(page.Controls));
+            Open("fm_rqe_age=1.5&fm_tf_title=a");
+            Assert.Equal(" where 1=1  and age>= '1.5' and title like 'a%'", Search.GetSearchString(page.Controls));
+            Open("");
+            Assert.Equal(" where 1=1 ", Search.GetSearchString());
         }
 
         [Fact]
@@ -131,8 +139,8 @@ namespace Tests
 
             Assert.True(Search.FillValueInControl("TAGS", "1,3", ref controls));
             Assert.Equal(new[] { true, false, true }, new[] { boxes.Items[0].Selected, boxes.Items[1].Selected, boxes.Items[2].Selected });
-            Search.FillValueInControl("title_tb", "标题", ref controls);
-            Assert.Equal("标题", label.Text);
+            Search.FillValueInControl("title_tb", "<b>标题</b>", ref controls);
+            Assert.Equal("&lt;b&gt;标题&lt;/b&gt;", label.Text);
             Search.FillValueInControl("on", "True", ref controls);
             Assert.True(check.Checked);
             Assert.False(Search.FillValueInControl("missing", "x", ref controls));
@@ -151,6 +159,11 @@ namespace Tests
             Assert.Equal("8.8.4.4", StringPlus.GetIPAddress);
             Open("", null, "1.2.3.4");
             Assert.Equal("1.2.3.4", StringPlus.GetIPAddress);
+            // A header the visitor sent itself is not believed, nor a list with no public address.
+            Open("", "1.2.3.4", "8.8.4.4");
+            Assert.Equal("8.8.4.4", StringPlus.GetIPAddress);
+            Open("", "10.0.0.1, 192.168.1.5", "192.168.1.1");
+            Assert.Equal("192.168.1.1", StringPlus.GetIPAddress);
         }
 
         [Fact]
