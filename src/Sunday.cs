@@ -15,40 +15,38 @@ namespace Common
         /// </summary>
         public int findChr(string str, string Sfind)
         {
-            int num = 0;
+            int count = 0;
             int index = 0;
-            int num3 = 0;
             // Arguments are swapped if needed so the longer string is always the one searched.
             if (str.Length < Sfind.Length)
             {
-                string str2 = str;
+                string swap = str;
                 str = Sfind;
-                Sfind = str2;
+                Sfind = swap;
             }
             int length = str.Length;
-            int num6 = Sfind.Length;
+            int findLength = Sfind.Length;
             // An empty string matches nowhere: without the length test the window would never move.
-            while (num6 > 0 && (index + num6) <= length)
+            while (findLength > 0 && (index + findLength) <= length)
             {
-                num3++;
-                bool flag = false;
-                string str3 = str.Substring(index, num6);
-                if (str3 == Sfind)
+                bool matched = false;
+                string window = str.Substring(index, findLength);
+                if (window == Sfind)
                 {
-                    num++;
+                    count++;
                     // Jumping past the whole match is what keeps counted occurrences from
                     // overlapping.
-                    index += num6;
-                    flag = true;
+                    index += findLength;
+                    matched = true;
                 }
-                if (!flag)
+                if (!matched)
                 {
                     // On a mismatch the window moves by the skip from findPos, never less than 1.
-                    int num7 = this.findPos(str, Sfind, index, num6);
-                    index += num7;
+                    int skip = this.findPos(str, Sfind, index, findLength);
+                    index += skip;
                 }
             }
-            return num;
+            return count;
         }
 
         /// <summary>
@@ -57,26 +55,25 @@ namespace Common
         /// </summary>
         public int findPos(string str, string find, int pos, int fin_length)
         {
-            int num = fin_length;
-            int num2 = 1;
-            char[] chArray = str.ToCharArray();
-            char[] chArray2 = find.ToCharArray();
-            char ch = chArray[(pos + fin_length) - 1];
+            int skip = fin_length;
+            int distance = 1;
+            char[] chars = str.ToCharArray();
+            char[] findChars = find.ToCharArray();
+            char last = chars[(pos + fin_length) - 1];
             // A one-character pattern always slides by 1.
             if (fin_length > 1)
             {
-                for (int i = chArray2.GetLength(0) - 2; i >= 0; i--)
+                for (int i = findChars.GetLength(0) - 2; i >= 0; i--)
                 {
-                    char ch2 = chArray2[i];
-                    if (ch2 == ch)
+                    char findChar = findChars[i];
+                    if (findChar == last)
                     {
-                        num = num2;
-                        return num;
+                        return distance;
                     }
-                    num2++;
+                    distance++;
                 }
             }
-            return num;
+            return skip;
         }
 
         /// <summary>
@@ -85,15 +82,15 @@ namespace Common
         public string GetLargePublicString(string A, string B)
         {
             // With equal lengths A is treated as the shorter string.
-            string text = (A.Length > B.Length) ? B : A;
-            string text2 = (A.Length > B.Length) ? A : B;
-            for (int i = text.Length; i > 0; i--)
+            string shorter = (A.Length > B.Length) ? B : A;
+            string longer = (A.Length > B.Length) ? A : B;
+            for (int i = shorter.Length; i > 0; i--)
             {
-                for (int j = 0; j <= (text.Length - i); j++)
+                for (int j = 0; j <= (shorter.Length - i); j++)
                 {
-                    if (text2.IndexOf(text.Substring(j, i), StringComparison.Ordinal) != -1)
+                    if (longer.IndexOf(shorter.Substring(j, i), StringComparison.Ordinal) != -1)
                     {
-                        return text.Substring(j, i);
+                        return shorter.Substring(j, i);
                     }
                 }
             }
@@ -107,15 +104,15 @@ namespace Common
         public string[] GetLargePublicStringArray(string A, string B)
         {
             List<string> list = new List<string>();
-            string text = (A.Length > B.Length) ? B : A;
-            string text2 = (A.Length > B.Length) ? A : B;
-            for (int i = text.Length; i > 0; i--)
+            string shorter = (A.Length > B.Length) ? B : A;
+            string longer = (A.Length > B.Length) ? A : B;
+            for (int i = shorter.Length; i > 0; i--)
             {
-                for (int j = 0; j <= (text.Length - i); j++)
+                for (int j = 0; j <= (shorter.Length - i); j++)
                 {
-                    if ((text2.IndexOf(text.Substring(j, i), StringComparison.Ordinal) != -1) && (text.Substring(j, i).Length >= 1))
+                    if ((longer.IndexOf(shorter.Substring(j, i), StringComparison.Ordinal) != -1) && (shorter.Substring(j, i).Length >= 1))
                     {
-                        list.Add(text.Substring(j, i));
+                        list.Add(shorter.Substring(j, i));
                     }
                 }
             }
@@ -128,31 +125,31 @@ namespace Common
         /// </summary>
         public string[] GetLargePublicStringArrayNew(string A, string B)
         {
-            int num;
+            int keptIndex;
             List<string> list = new List<string>();
-            string text = (A.Length > B.Length) ? B : A;
-            string text2 = (A.Length > B.Length) ? A : B;
+            string shorter = (A.Length > B.Length) ? B : A;
+            string longer = (A.Length > B.Length) ? A : B;
             // Because longer candidates come first, pieces of an already kept match are filtered
             // out by the containment check.
-            for (int i = text.Length; i > 7; i--)
+            for (int i = shorter.Length; i > 7; i--)
             {
-                for (int j = 0; j <= (text.Length - i); j++)
+                for (int j = 0; j <= (shorter.Length - i); j++)
                 {
-                    if ((text2.IndexOf(text.Substring(j, i), StringComparison.Ordinal) != -1) && (text.Substring(j, i).Length >= 1))
+                    if ((longer.IndexOf(shorter.Substring(j, i), StringComparison.Ordinal) != -1) && (shorter.Substring(j, i).Length >= 1))
                     {
                         if (list.Count <= 0)
                         {
-                            list.Add(text.Substring(j, i));
+                            list.Add(shorter.Substring(j, i));
                             continue;
                         }
-                        num = 0;
-                        while ((num < list.Count) && (list[num].ToString().IndexOf(text.Substring(j, i), StringComparison.Ordinal) == -1))
+                        keptIndex = 0;
+                        while ((keptIndex < list.Count) && (list[keptIndex].ToString().IndexOf(shorter.Substring(j, i), StringComparison.Ordinal) == -1))
                         {
-                            num++;
+                            keptIndex++;
                         }
-                        if (num == list.Count)
+                        if (keptIndex == list.Count)
                         {
-                            list.Add(text.Substring(j, i));
+                            list.Add(shorter.Substring(j, i));
                         }
                     }
                 }
@@ -166,47 +163,47 @@ namespace Common
         /// </summary>
         public string[] GetLargePublicStringArrayText(string A, string B, out int[] IndexStr1, out int[] IndexStr2, out int[] lenstr)
         {
-            int num;
-            List<int> list = new List<int>();
-            List<int> list2 = new List<int>();
-            List<int> list3 = new List<int>();
-            List<string> list4 = new List<string>();
-            string text = (A.Length > B.Length) ? B : A;
+            int keptIndex;
+            List<int> longerIndexes = new List<int>();
+            List<int> shorterIndexes = new List<int>();
+            List<int> lengths = new List<int>();
+            List<string> matches = new List<string>();
+            string shorter = (A.Length > B.Length) ? B : A;
             // With equal lengths B is the longer string, so IndexStr1 then indexes into B.
-            string text2 = (A.Length > B.Length) ? A : B;
-            for (int i = text.Length; i > 7; i--)
+            string longer = (A.Length > B.Length) ? A : B;
+            for (int i = shorter.Length; i > 7; i--)
             {
-                for (int j = 0; j <= (text.Length - i); j++)
+                for (int j = 0; j <= (shorter.Length - i); j++)
                 {
-                    if ((text2.IndexOf(text.Substring(j, i), StringComparison.Ordinal) != -1) && (text.Substring(j, i).Length >= 1))
+                    if ((longer.IndexOf(shorter.Substring(j, i), StringComparison.Ordinal) != -1) && (shorter.Substring(j, i).Length >= 1))
                     {
-                        if (list4.Count <= 0)
+                        if (matches.Count <= 0)
                         {
-                            list4.Add(text.Substring(j, i));
-                            list.Add(text2.IndexOf(text.Substring(j, i), StringComparison.Ordinal));
-                            list2.Add(j);
-                            list3.Add(i);
+                            matches.Add(shorter.Substring(j, i));
+                            longerIndexes.Add(longer.IndexOf(shorter.Substring(j, i), StringComparison.Ordinal));
+                            shorterIndexes.Add(j);
+                            lengths.Add(i);
                             continue;
                         }
-                        num = 0;
-                        while ((num < list4.Count) && (list4[num].ToString().IndexOf(text.Substring(j, i), StringComparison.Ordinal) == -1))
+                        keptIndex = 0;
+                        while ((keptIndex < matches.Count) && (matches[keptIndex].ToString().IndexOf(shorter.Substring(j, i), StringComparison.Ordinal) == -1))
                         {
-                            num++;
+                            keptIndex++;
                         }
-                        if (num == list4.Count)
+                        if (keptIndex == matches.Count)
                         {
-                            list4.Add(text.Substring(j, i));
-                            list.Add(text2.IndexOf(text.Substring(j, i), StringComparison.Ordinal));
-                            list2.Add(j);
-                            list3.Add(i);
+                            matches.Add(shorter.Substring(j, i));
+                            longerIndexes.Add(longer.IndexOf(shorter.Substring(j, i), StringComparison.Ordinal));
+                            shorterIndexes.Add(j);
+                            lengths.Add(i);
                         }
                     }
                 }
             }
-            IndexStr1 = list.ToArray();
-            IndexStr2 = list2.ToArray();
-            lenstr = list3.ToArray();
-            return list4.ToArray();
+            IndexStr1 = longerIndexes.ToArray();
+            IndexStr2 = shorterIndexes.ToArray();
+            lenstr = lengths.ToArray();
+            return matches.ToArray();
         }
 
         /// <summary>
@@ -214,44 +211,42 @@ namespace Common
         /// </summary>
         public string[] GetArrayText(string A, string B, out int[] IndexStr1, out int[] IndexStr2)
         {
-            int num;
-            List<int> list = new List<int>();
-            List<int> list2 = new List<int>();
-            List<string> list3 = new List<string>();
-            string text = (A.Length > B.Length) ? B : A;
-            string text2 = (A.Length > B.Length) ? A : B;
-            for (int i = text.Length; i > 7; i--)
+            int keptIndex;
+            List<int> longerIndexes = new List<int>();
+            List<int> shorterIndexes = new List<int>();
+            List<string> matches = new List<string>();
+            string shorter = (A.Length > B.Length) ? B : A;
+            string longer = (A.Length > B.Length) ? A : B;
+            for (int i = shorter.Length; i > 7; i--)
             {
-                for (int j = 0; j <= (text.Length - i); j++)
+                for (int j = 0; j <= (shorter.Length - i); j++)
                 {
-                    if ((text2.IndexOf(text.Substring(j, i), StringComparison.Ordinal) != -1) && (text.Substring(j, i).Length >= 1))
+                    if ((longer.IndexOf(shorter.Substring(j, i), StringComparison.Ordinal) != -1) && (shorter.Substring(j, i).Length >= 1))
                     {
-                        if (list3.Count <= 0)
+                        if (matches.Count <= 0)
                         {
-                            list3.Add(text.Substring(j, i));
-                            list.Add(text2.IndexOf(text.Substring(j, i), StringComparison.Ordinal));
-                            list2.Add(j);
+                            matches.Add(shorter.Substring(j, i));
+                            longerIndexes.Add(longer.IndexOf(shorter.Substring(j, i), StringComparison.Ordinal));
+                            shorterIndexes.Add(j);
                             continue;
                         }
-                        num = 0;
-                        while ((num < list3.Count) && (list3[num].ToString().IndexOf(text.Substring(j, i), StringComparison.Ordinal) == -1))
+                        keptIndex = 0;
+                        while ((keptIndex < matches.Count) && (matches[keptIndex].ToString().IndexOf(shorter.Substring(j, i), StringComparison.Ordinal) == -1))
                         {
-                            num++;
+                            keptIndex++;
                         }
-                        if (num == list3.Count)
+                        if (keptIndex == matches.Count)
                         {
-                            list3.Add(text.Substring(j, i));
-                            list.Add(text2.IndexOf(text.Substring(j, i), StringComparison.Ordinal));
-                            list2.Add(j);
+                            matches.Add(shorter.Substring(j, i));
+                            longerIndexes.Add(longer.IndexOf(shorter.Substring(j, i), StringComparison.Ordinal));
+                            shorterIndexes.Add(j);
                         }
                     }
                 }
             }
-            IndexStr1 = list.ToArray();
-            IndexStr2 = list2.ToArray();
-            list = null;
-            list2 = null;
-            return list3.ToArray();
+            IndexStr1 = longerIndexes.ToArray();
+            IndexStr2 = shorterIndexes.ToArray();
+            return matches.ToArray();
         }
     }
 }
