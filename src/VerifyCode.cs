@@ -13,7 +13,7 @@ namespace Common
     public class VerifyCode
     {
         private int length = 4;
-        private int fontSize = 0x10;
+        private int fontSize = 16;
         private int padding = 2;
         private bool chaos = true;
         private Color chaosColor = Color.LightGray;
@@ -31,12 +31,12 @@ namespace Common
         public Bitmap CreateImageCode(string code)
         {
             int fontSize = this.FontSize;
-            int num2 = fontSize + this.Padding;
+            int cellWidth = fontSize + this.Padding;
             // With the defaults and 4 characters, each cell is 18 pixels and the image is 80 by 34
             // pixels.
-            int num3 = (code.Length * num2) + 4 + (this.Padding * 2);
-            int num4 = (fontSize * 2) + this.Padding;
-            Bitmap image = new Bitmap(num3, num4);
+            int width = (code.Length * cellWidth) + 4 + (this.Padding * 2);
+            int height = (fontSize * 2) + this.Padding;
+            Bitmap image = new Bitmap(width, height);
             Graphics graphics = Graphics.FromImage(image);
             graphics.Clear(this.BackgroundColor);
             Random random = new Random();
@@ -45,42 +45,40 @@ namespace Common
                 Pen pen = new Pen(this.ChaosColor, 0f);
                 // The number of noise dots follows Length, not the length of code. The default is
                 // 40.
-                int num5 = this.Length * 10;
-                for (int i = 0; i < num5; i++)
+                int dotCount = this.Length * 10;
+                for (int i = 0; i < dotCount; i++)
                 {
-                    int num7 = random.Next(image.Width);
-                    int num8 = random.Next(image.Height);
-                    graphics.DrawRectangle(pen, num7, num8, 1, 1);
+                    int dotX = random.Next(image.Width);
+                    int dotY = random.Next(image.Height);
+                    graphics.DrawRectangle(pen, dotX, dotY, 1, 1);
                 }
                 pen.Dispose();
             }
-            int x = 0;
-            int y = 0;
-            int num11 = 1;
-            int num12 = 1;
+            int x;
+            int y;
             // With the defaults this is 14, so the quarter-step is 3. Even-indexed characters sit
             // at y=3 and odd ones at y=6 to stagger the baseline.
-            int num13 = num4 - this.FontSize - (this.Padding * 2);
-            int num14 = num13 / 4;
-            num11 = num14;
-            num12 = num14 * 2;
+            int space = height - this.FontSize - (this.Padding * 2);
+            int quarter = space / 4;
+            int evenY = quarter;
+            int oddY = quarter * 2;
             for (int j = 0; j < code.Length; j++)
             {
                 // The upper bound is exclusive, so every color and font can be picked.
-                int num16 = random.Next(this.Colors.Length);
-                int num17 = random.Next(this.Fonts.Length);
-                Font font = new Font(this.Fonts[num17], (float) fontSize, FontStyle.Bold);
-                Brush brush = new SolidBrush(this.Colors[num16]);
+                int colorIndex = random.Next(this.Colors.Length);
+                int fontIndex = random.Next(this.Fonts.Length);
+                Font font = new Font(this.Fonts[fontIndex], fontSize, FontStyle.Bold);
+                Brush brush = new SolidBrush(this.Colors[colorIndex]);
                 if ((j % 2) == 1)
                 {
-                    y = num12;
+                    y = oddY;
                 }
                 else
                 {
-                    y = num11;
+                    y = evenY;
                 }
-                x = j * num2;
-                graphics.DrawString(code.Substring(j, 1), font, brush, (float) x, (float) y);
+                x = j * cellWidth;
+                graphics.DrawString(code.Substring(j, 1), font, brush, x, y);
                 font.Dispose();
                 brush.Dispose();
             }
@@ -108,21 +106,18 @@ namespace Common
             // Pixels shifted away leave this white background visible.
             graphics.FillRectangle(Brushes.White, 0, 0, image.Width, image.Height);
             graphics.Dispose();
-            double num = bXDir ? ((double) image.Height) : ((double) image.Width);
+            double waveLength = bXDir ? image.Height : image.Width;
             for (int i = 0; i < image.Width; i++)
             {
                 for (int j = 0; j < image.Height; j++)
                 {
-                    double num3 = 0.0;
                     // For bXDir, one full wave spans the height. With height 34 and phase 4, row 0
                     // shifts by (int)(8*sin 4), giving -6.
-                    num3 = bXDir ? ((6.283185307179586 * j) / num) : ((6.283185307179586 * i) / num);
-                    num3 += dPhase;
-                    double num4 = Math.Sin(num3);
-                    int x = 0;
-                    int y = 0;
-                    x = bXDir ? (i + ((int) (num4 * dMultValue))) : i;
-                    y = bXDir ? j : (j + ((int) (num4 * dMultValue)));
+                    double angle = bXDir ? ((2 * Math.PI * j) / waveLength) : ((2 * Math.PI * i) / waveLength);
+                    angle += dPhase;
+                    double sine = Math.Sin(angle);
+                    int x = bXDir ? (i + ((int) (sine * dMultValue))) : i;
+                    int y = bXDir ? j : (j + ((int) (sine * dMultValue)));
                     Color pixel = srcBmp.GetPixel(i, j);
                     // Pixels pushed outside the image are dropped rather than wrapped.
                     if (((x >= 0) && (x < image.Width)) && ((y >= 0) && (y < image.Height)))
@@ -148,9 +143,8 @@ namespace Common
             {
                 codeLen = this.Length;
             }
-            string[] strArray = this.CodeSerial.Split(new char[] { ',' });
-            string str = "";
-            int num = -1;
+            string[] serials = this.CodeSerial.Split(new char[] { ',' });
+            string code = "";
             using (RandomNumberGenerator random = RandomNumberGenerator.Create())
             {
                 byte[] buffer = new byte[4];
@@ -159,11 +153,11 @@ namespace Common
                     random.GetBytes(buffer);
                     // A 32-bit value from the cryptographic generator modulo the entry count
                     // selects an entry.
-                    num = (int) (BitConverter.ToUInt32(buffer, 0) % (uint) strArray.Length);
-                    str = str + strArray[num];
+                    int pick = (int) (BitConverter.ToUInt32(buffer, 0) % (uint) serials.Length);
+                    code = code + serials[pick];
                 }
             }
-            return str;
+            return code;
         }
 
         /// <summary>
