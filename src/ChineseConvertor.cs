@@ -14,7 +14,7 @@ namespace Common
             string tempStr = "";
             foreach (char c in str)
             {
-                if ((int)c < 127)
+                if (c < 127)
                 {//字母和符号原样保留 
                     tempStr += c.ToString();
                 }
@@ -68,8 +68,7 @@ namespace Common
             {
                 return "";
             }
-            byte[] array = new byte[2];
-            array = System.Text.Encoding.Default.GetBytes(c);
+            byte[] array = System.Text.Encoding.Default.GetBytes(c);
             // The first two bytes are joined into one number. For example, bytes 0xC4 and 0xE3
             // give 196 * 256 + 227 = 50403, which is then compared with the thresholds in
             // ascending order.

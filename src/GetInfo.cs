@@ -39,12 +39,12 @@ namespace Common
         public static String GetHDInfo()
         {
             string HDInfo = "";
-            ManagementClass cimobject1 = new ManagementClass("Win32_DiskDrive");
-            ManagementObjectCollection moc1 = cimobject1.GetInstances();
+            ManagementClass cimobject = new ManagementClass("Win32_DiskDrive");
+            ManagementObjectCollection moc = cimobject.GetInstances();
 
             // This is the model name, not a serial; the last drive listed wins, and a missing
             // Model yields null.
-            foreach (ManagementObject mo in moc1)
+            foreach (ManagementObject mo in moc)
             {
                 HDInfo = (string)mo.Properties["Model"].Value;
             }
@@ -61,16 +61,16 @@ namespace Common
             try
             {
                 ManagementClass mc = new ManagementClass("Win32_NetworkAdapterConfiguration");
-                ManagementObjectCollection mo = mc.GetInstances();
+                ManagementObjectCollection moc = mc.GetInstances();
                 // The last IP-enabled adapter wins; WMI gives colon-separated text such as
                 // 00:1A:2B:3C:4D:5E.
-                foreach (ManagementObject mo1 in mo)
+                foreach (ManagementObject mo in moc)
                 {
-                    if ((bool)mo1["IPEnabled"] == true)
+                    if ((bool)mo["IPEnabled"] == true)
                     {
-                        mcWmi = mo1["MacAddress"].ToString();
+                        mcWmi = mo["MacAddress"].ToString();
                     }
-                    mo1.Dispose();
+                    mo.Dispose();
                 }
             }
             catch (Exception ex)

@@ -200,13 +200,13 @@ namespace Common
         {
             if (IsNotNull(str))
             {
-                const string str2 = "\'";
-                const string strTwo = "\'\'";
+                const string quote = "\'";
+                const string doubledQuote = "\'\'";
                 // Single quotes are doubled, "O'Neil" becomes "O''Neil". Null or whitespace-only
                 // input yields "", not the original.
-                if (str.Contains(str2))
+                if (str.Contains(quote))
                 {
-                    return str.Replace(str2, strTwo);
+                    return str.Replace(quote, doubledQuote);
                 }
                 return str;
             }
@@ -219,24 +219,24 @@ namespace Common
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static string SafeArrayValue(string[] array, int index)
         {
-            string aa;
+            string value;
             if (array == null)
             {
-                aa = "";
+                value = "";
             }
             else
             {
                 // Indexes at or past the end return "" instead of throwing.
                 if (index >= array.Length)
                 {
-                    aa = "";
+                    value = "";
                 }
                 else
                 {
-                    aa = array[index];
+                    value = array[index];
                 }
             }
-            return aa;
+            return value;
         }
 
         /// <summary>
@@ -247,8 +247,7 @@ namespace Common
         {
             // Wraps the escaped value in quotes for an IN list: "O'Neil" gives "'O''Neil'", and
             // null gives "''".
-            var ss = "\'" + SafeStr(str) + "\'";
-            return ss;
+            return "\'" + SafeStr(str) + "\'";
         }
 
         /// <summary>

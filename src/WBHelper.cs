@@ -32,17 +32,17 @@ namespace Common
             {
                 // svcVersion is preferred because on newer releases Version is left at an older
                 // number.
-                object obj2 = key.GetValue("Svcversion");
-                if (obj2 == null)
+                object version = key.GetValue("Svcversion");
+                if (version == null)
                 {
-                    obj2 = key.GetValue("Version");
+                    version = key.GetValue("Version");
                 }
                 key.Close();
-                if (obj2 == null)
+                if (version == null)
                 {
                     return string.Empty;
                 }
-                return obj2.ToString();
+                return version.ToString();
             }
             return null;
         }
@@ -55,7 +55,7 @@ namespace Common
         {
             try
             {
-                List<string> textArray1 = new List<string>() { 
+                List<string> list = new List<string>() { 
                     "Mozilla/5.0 (Windows; U; Windows NT 6.1; zh-CN; rv:1.9.2) Gecko/20100115 Firefox/3.6", 
                     "Opera/9.80 (Windows NT 6.1; U; zh-cn) Presto/2.8.131 Version/11.10", 
                     "Mozilla/5.0 (iPhone; U; CPU OS 4_3_3 like Mac OS X; zh-cn) AppleWebKit/533.17.9 (KHTML, like Gecko) Version /5.0.2 Mobile/8J2 Safari/6533.18.5", "Mozilla/5.0 (Linux; U; Android 2.3.7; zh-cn; MB200 Build/GRJ22; CyanogenMod-7) AppleWebKit/533.1 (KHTML, like Gecko) Version/4.0 Mobile Safari/533.1", 
@@ -63,7 +63,6 @@ namespace Common
                     "Mozilla/5.0 (iPhone; U; CPU iPhone OS 4_3_3 like Mac OS X; zh-cn) AppleWebKit/533.17.9 (KHTML, like Gecko) Mobile/8J2", "NOKIA5700/ UCWEB7.0.2.37/28/999", "Openwave/ UCWEB7.0.2.37/28/999", "Mozilla/4.0 (compatible; MSIE 6.0; ) Opera/UCWEB7.0.2.37/28/999", 
                     "Mozilla/5.0 (iPhone; U; CPU iPhone OS 4_3_3 like Mac OS X; zh-cn) AppleWebKit/533.17.9 (KHTML, like Gecko) Version /5.0.2 Mobile/8J2 Safari/6533.18.5"
                 };
-                List<string> list = textArray1;
                 Random r = new Random();
                 int index = r.Next(0, list.Count);
                 string agent = list[index];
