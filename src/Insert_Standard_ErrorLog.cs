@@ -5,12 +5,12 @@ namespace Common
     public class Insert_Standard_ErrorLog
     {
         /// <summary>
-        /// x names the logger; y travels as an unthrown Exception's message.
+        /// title names the logger; message travels as an unthrown Exception's message.
         /// </summary>
-        public static void Insert(string x , string y)
+        public static void Insert(string title , string message)
         {
             //调用log4net记录日志
-            Logs.Error(x, new Exception(y));
+            Logs.Error(title, new Exception(message));
         }
     }
 }
