@@ -20,7 +20,7 @@ namespace AutoUpdate
             this.lbl_status = new System.Windows.Forms.Label();
             this.pbarTotal = new System.Windows.Forms.ProgressBar();
             this.lblTip = new System.Windows.Forms.Label();
-            this.lblSpeed = new System.Windows.Forms.ProgressBar();
+            this.pbarFile = new System.Windows.Forms.ProgressBar();
             this.lblkblength = new System.Windows.Forms.Label();
             ((System.ComponentModel.ISupportInitialize)(this.picLogo)).BeginInit();
             this.SuspendLayout();
@@ -63,12 +63,12 @@ namespace AutoUpdate
             this.lblTip.TabIndex = 9;
             this.lblTip.Text = IQT3ddiB47qLeMIQjM.avpO0LvBpfrllVhM32.FeHm0bPHPu(524);
             // 
-            // lblSpeed
+            // pbarFile
             // 
-            this.lblSpeed.Location = new System.Drawing.Point(104, 63);
-            this.lblSpeed.Name = IQT3ddiB47qLeMIQjM.avpO0LvBpfrllVhM32.FeHm0bPHPu(586);
-            this.lblSpeed.Size = new System.Drawing.Size(354, 12);
-            this.lblSpeed.TabIndex = 10;
+            this.pbarFile.Location = new System.Drawing.Point(104, 63);
+            this.pbarFile.Name = IQT3ddiB47qLeMIQjM.avpO0LvBpfrllVhM32.FeHm0bPHPu(586);
+            this.pbarFile.Size = new System.Drawing.Size(354, 12);
+            this.pbarFile.TabIndex = 10;
             // 
             // lblkblength
             // 
@@ -85,7 +85,7 @@ namespace AutoUpdate
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
             this.ClientSize = new System.Drawing.Size(470, 102);
             this.Controls.Add(this.lblkblength);
-            this.Controls.Add(this.lblSpeed);
+            this.Controls.Add(this.pbarFile);
             this.Controls.Add(this.lblTip);
             this.Controls.Add(this.pbarTotal);
             this.Controls.Add(this.lbl_status);
@@ -107,7 +107,7 @@ namespace AutoUpdate
         private System.Windows.Forms.Label lbl_status;
         private System.Windows.Forms.ProgressBar pbarTotal;
         private System.Windows.Forms.Label lblTip;
-        private System.Windows.Forms.ProgressBar lblSpeed;
+        private System.Windows.Forms.ProgressBar pbarFile;
         private System.Windows.Forms.Label lblkblength;
     }
 }

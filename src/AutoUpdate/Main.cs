@@ -18,7 +18,7 @@ namespace AutoUpdate
         private List<UpdateModel> datalist = new List<UpdateModel>();
 
         private string bakdir = IQT3ddiB47qLeMIQjM.avpO0LvBpfrllVhM32.FeHm0bPHPu(0);
-        private string upTick = IQT3ddiB47qLeMIQjM.avpO0LvBpfrllVhM32.FeHm0bPHPu(24);
+        private string updateUrl = IQT3ddiB47qLeMIQjM.avpO0LvBpfrllVhM32.FeHm0bPHPu(24);
         private string curVersion = AppDomain.CurrentDomain.BaseDirectory + IQT3ddiB47qLeMIQjM.avpO0LvBpfrllVhM32.FeHm0bPHPu(0);
 
         private string[] _args;
@@ -92,7 +92,7 @@ namespace AutoUpdate
             CommXmlSerialize serialize = new CommXmlSerialize();
             Autoupdater update = null;//最新
             Autoupdater current = null;//当前
-            HttpClient client = new HttpClient(upTick + IQT3ddiB47qLeMIQjM.avpO0LvBpfrllVhM32.FeHm0bPHPu(0));
+            HttpClient client = new HttpClient(updateUrl + IQT3ddiB47qLeMIQjM.avpO0LvBpfrllVhM32.FeHm0bPHPu(0));
             lbl_status.BeginInvoke(new ThreadStart(() => { lbl_status.Text = IQT3ddiB47qLeMIQjM.avpO0LvBpfrllVhM32.FeHm0bPHPu(684); }));
             for (int i = 0; i < 3; i++)
             {
@@ -143,7 +143,7 @@ namespace AutoUpdate
                         m.FileName = f.value;
                         m.Version = f.Version;
                         datalist.Add(m);
-                        ucodepath.Add(upTick + f.value);
+                        ucodepath.Add(updateUrl + f.value);
                     }
                 }
                 else
@@ -165,7 +165,7 @@ namespace AutoUpdate
                                     m.FileName = f.value;
                                     m.Version = f.Version;
                                     datalist.Add(m);
-                                    ucodepath.Add(upTick + f.value);
+                                    ucodepath.Add(updateUrl + f.value);
                                     break;
                                 }
                             }
@@ -178,7 +178,7 @@ namespace AutoUpdate
                             m.FileName = f.value;
                             m.Version = f.Version;
                             datalist.Add(m);
-                            ucodepath.Add(upTick + f.value);
+                            ucodepath.Add(updateUrl + f.value);
                         }
 
                     }
@@ -238,7 +238,7 @@ namespace AutoUpdate
         {
             if (downloadQueue.Count > 0)
             {
-                lblSpeed.BeginInvoke(new ThreadStart(() => { lblSpeed.Value = 0; }));
+                pbarFile.BeginInvoke(new ThreadStart(() => { pbarFile.Value = 0; }));
                 pbarTotal.BeginInvoke(new ThreadStart(() => { pbarTotal.PerformStep(); }));
                 lbl_status.BeginInvoke(new ThreadStart(() => { lbl_status.Text = string.Format(IQT3ddiB47qLeMIQjM.avpO0LvBpfrllVhM32.FeHm0bPHPu(790), total - downloadQueue.Count, total); }));
                 string url = downloadQueue.Dequeue();
@@ -262,7 +262,7 @@ namespace AutoUpdate
         private void Wb_DownloadProgressChanged(object sender, DownloadProgressChangedEventArgs e)
         {
             lblkblength.BeginInvoke(new ThreadStart(() => { lblkblength.Text = string.Format(IQT3ddiB47qLeMIQjM.avpO0LvBpfrllVhM32.FeHm0bPHPu(35634), e.BytesReceived / 1024, e.TotalBytesToReceive / 1024); }));
-            lblSpeed.BeginInvoke(new ThreadStart(() => { lblSpeed.Value = e.ProgressPercentage; }));
+            pbarFile.BeginInvoke(new ThreadStart(() => { pbarFile.Value = e.ProgressPercentage; }));
         }
 
         /// <summary>
@@ -308,7 +308,7 @@ namespace AutoUpdate
             //文件拷贝结束后再更新本地的版本文件
             XmlDocument doc = new XmlDocument();
             doc.XmlResolver = null;
-            doc.Load(upTick + IQT3ddiB47qLeMIQjM.avpO0LvBpfrllVhM32.FeHm0bPHPu(0));
+            doc.Load(updateUrl + IQT3ddiB47qLeMIQjM.avpO0LvBpfrllVhM32.FeHm0bPHPu(0));
             doc.Save(curVersion);
         }
 
