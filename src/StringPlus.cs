@@ -416,7 +416,7 @@ namespace Common
                 // Any client can send the forwarded header itself, so it is read only when the
                 // request came through a proxy on this machine or the local network.
                 var remote = HttpContext.Current.Request.ServerVariables["REMOTE_ADDR"] ?? "";
-                if (remote == "127.0.0.1" || remote == "::1" || remote.StartsWith("10.") || remote.StartsWith("192.168") || remote.StartsWith("172.16."))
+                if (remote == "127.0.0.1" || remote == "::1" || IsLocalNetworkAddress(remote))
                     result = HttpContext.Current.Request.ServerVariables["HTTP_X_FORWARDED_FOR"];
 
                 if (result != null && result != string.Empty)
@@ -435,14 +435,9 @@ namespace Common
                             var temparyip = result.Split(",;".ToCharArray());
                             for (var i = 0; i < temparyip.Length; i++)
                             {
-                                // IsIPAddress only passes strings of 7 to 15 characters, and &&
-                                // stops at the first false test, so Substring(0, 7) here cannot
-                                // run past the end. Only the prefixes 10., 192.168 and 172.16. are
-                                // skipped; the first entry that passes is returned.
-                                if (IsIPAddress(temparyip[i])
-                                    && temparyip[i].Substring(0, 3) != "10."
-                                    && temparyip[i].Substring(0, 7) != "192.168"
-                                    && temparyip[i].Substring(0, 7) != "172.16.")
+                                // Only the prefixes 10., 192.168 and 172.16. are skipped; the first
+                                // entry that passes is returned.
+                                if (IsIPAddress(temparyip[i]) && !IsLocalNetworkAddress(temparyip[i]))
                                 {
                                     //valid ip
                                     return temparyip[i];
@@ -469,6 +464,14 @@ namespace Common
 
                 return result;
             }
+        }
+
+        /// <summary>
+        /// True for an address in the local networks whose text starts 10., 192.168 or 172.16.
+        /// </summary>
+        private static bool IsLocalNetworkAddress(string ip)
+        {
+            return ip.StartsWith("10.", StringComparison.Ordinal) || ip.StartsWith("192.168", StringComparison.Ordinal) || ip.StartsWith("172.16.", StringComparison.Ordinal);
         }
 
         /// <summary>
